@@ -78,7 +78,7 @@ public class GameManager : MonoBehaviour
             timeText.transform.parent.gameObject.SetActive(false);
             moneyTotalText.transform.parent.gameObject.SetActive(false);
         }
-        else
+        // Free mode too needs the bike, the goal and the controlHub.
         {
             //instantiate spawnpoints
             foreach (Transform sP in spawnPointsParent)

@@ -218,6 +218,7 @@ public class UIManager : MonoBehaviour
         CurrentTarget = b ? (CurrentTarget + 1) % Targets.Length : CurrentTarget > 0 ? (CurrentTarget - 1) % Targets.Length : Targets.Length - 1;
         foreach (var trg in Targets)
             trg.gameObject.SetActive(false);
+        Targets[CurrentTarget].gameObject.SetActive(true);
         Target();
     }
 

@@ -1,0 +1,11 @@
+public class MarketManager
+{
+    /// <summary>
+    /// What a market Product gives: money, or all the cars.
+    /// </summary>
+    public enum ItemTypes
+    {
+        Money,
+        AllCars
+    }
+}
