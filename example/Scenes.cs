@@ -29,7 +29,7 @@ public static class Scenes
     public static readonly (string name, int price)[] Cars = { ("Classic", 0), ("Racer", 1500), ("Downhill", 3000) };
 
     private static int built;
-    private static readonly List<Collider> touching = new List<Collider>();
+    private static readonly HashSet<Collider> touching = new HashSet<Collider>();
 
     /// <summary>
     /// Runs frames of step seconds for the given time. Before each, a scene the game has loaded is
@@ -48,13 +48,11 @@ public static class Scenes
             }
             Host.Frame(step);
             GameObject bike = GameObject.FindGameObjectWithTag("Player");
-            foreach (Collider trigger in Object.FindObjectsOfType<Collider>().Where(c => bike && c.gameObject != bike))
+            if (!bike) continue;
+            foreach (Collider trigger in Object.FindObjectsOfType<Collider>().Where(c => c.gameObject != bike))
             {
-                bool near = Vector3.Distance(trigger.transform.position, bike.transform.position) < 3f;
-                if (near && !touching.Contains(trigger))
-                    trigger.SendMessage("OnTriggerEnter", bike.GetComponent<Collider>());
-                if (near) touching.Add(trigger);
-                else touching.Remove(trigger);
+                if (Vector3.Distance(trigger.transform.position, bike.transform.position) >= 3f) touching.Remove(trigger);
+                else if (touching.Add(trigger)) trigger.SendMessage("OnTriggerEnter", bike.GetComponent<Collider>());
             }
         }
     }
