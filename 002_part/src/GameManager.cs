@@ -199,8 +199,8 @@ public class GameManager : MonoBehaviour
 
     public void Results()
     {
-        // LevelEnd calls this; the flag makes repeat calls do nothing.
-        if (!gameWin)
+        // LevelEnd calls this; the flags make repeat calls, and calls after a game over, do nothing.
+        if (!gameWin && !gameOver)
         {
             gameWin = true;
             gamePanel.SetActive(false);

@@ -299,10 +299,10 @@ public class UIManager : MonoBehaviour
     private void InvokeFreeReward()
     {
         ButtonClick();
+        CloseFortunaWheel();
 
         // setMusicVolume
         Scripts.GetAudioManager().SetMusicVolume("BackgroundMusic",.1f);
-        CloseFortunaWheel();
         FreeRewardPanel.SetActive(true);
     }
 
