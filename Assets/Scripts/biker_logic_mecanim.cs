@@ -44,7 +44,7 @@ public class biker_logic_mecanim:MonoBehaviour
 	
 	public GameObject bikeRideOn;
 	
-	private bicycle_code bikeStatusCrashed;
+	private bicycle_code bikeCode;
 	
 	private GameObject ctrlHub;
 	
@@ -64,10 +64,10 @@ public class biker_logic_mecanim:MonoBehaviour
 	public virtual void Start ()
 	{
 		ctrlHub = GameObject.Find("gameScenario");
-		outsideControls = (controlHub)ctrlHub.GetComponent(typeof(controlHub));
-		myAnimator = (Animator)GetComponent(typeof(Animator));
+		outsideControls = ctrlHub.GetComponent<controlHub>();
+		myAnimator = GetComponent<Animator>();
 		lookPoint = camPoint;
-		bikeStatusCrashed = (bicycle_code)bikeRideOn.GetComponent(typeof(bicycle_code));
+		bikeCode = bikeRideOn.GetComponent<bicycle_code>();
 		// Layer 2 holds the reverse pedalling and stays off until reverse is engaged at low speed.
 		myAnimator.SetLayerWeight(2, 0f);
 	}
@@ -80,15 +80,15 @@ public class biker_logic_mecanim:MonoBehaviour
 	{
 		if (IK_rightHandTarget != null)
 		{
-			myAnimator.SetIKPositionWeight(AvatarIKGoal.RightHand, (float)IK_rightWeight);
-			myAnimator.SetIKRotationWeight(AvatarIKGoal.RightHand, (float)IK_rightWeight);
+			myAnimator.SetIKPositionWeight(AvatarIKGoal.RightHand, IK_rightWeight);
+			myAnimator.SetIKRotationWeight(AvatarIKGoal.RightHand, IK_rightWeight);
 			myAnimator.SetIKPosition(AvatarIKGoal.RightHand, IK_rightHandTarget.position);
 			myAnimator.SetIKRotation(AvatarIKGoal.RightHand, IK_rightHandTarget.rotation);
 		}
 		if (IK_leftHandTarget != null)
 		{
-			myAnimator.SetIKPositionWeight(AvatarIKGoal.LeftHand, (float)IK_leftWeight);
-			myAnimator.SetIKRotationWeight(AvatarIKGoal.LeftHand, (float)IK_leftWeight);
+			myAnimator.SetIKPositionWeight(AvatarIKGoal.LeftHand, IK_leftWeight);
+			myAnimator.SetIKRotationWeight(AvatarIKGoal.LeftHand, IK_leftWeight);
 			myAnimator.SetIKPosition(AvatarIKGoal.LeftHand, IK_leftHandTarget.position);
 			myAnimator.SetIKRotation(AvatarIKGoal.LeftHand, IK_leftHandTarget.rotation);
 		}
@@ -101,8 +101,8 @@ public class biker_logic_mecanim:MonoBehaviour
 		}
 		if (IK_leftLegTarget != null)
 		{
-			myAnimator.SetIKPositionWeight(AvatarIKGoal.LeftFoot, (float)IK_leftLegWeight);
-			myAnimator.SetIKRotationWeight(AvatarIKGoal.LeftFoot, (float)IK_leftLegWeight);
+			myAnimator.SetIKPositionWeight(AvatarIKGoal.LeftFoot, IK_leftLegWeight);
+			myAnimator.SetIKRotationWeight(AvatarIKGoal.LeftFoot, IK_leftLegWeight);
 			myAnimator.SetIKPosition(AvatarIKGoal.LeftFoot, IK_leftLegTarget.position);
 			myAnimator.SetIKRotation(AvatarIKGoal.LeftFoot, IK_leftLegTarget.rotation);
 		}
@@ -113,26 +113,18 @@ public class biker_logic_mecanim:MonoBehaviour
 
 	public virtual void Update ()
 	{
-		GameObject go;
-		Transform child;
-		float num = 0f;
-		Vector3 vectorMacro;
-		Vector3 vectorMacro1;
+		float footDownWeight = 0f;
 		// The rider copies only the pitch and yaw of the physics joint; roll is left to the
 		// animation. Without a joint the whole update is skipped, including crash and restart
 		// handling.
 		if (fakeCharPhysJoint)
 		{
-			float x = fakeCharPhysJoint.localEulerAngles.x;
-			vectorMacro = transform.localEulerAngles;
-			float single = x;
-			vectorMacro.x = single;
-			transform.localEulerAngles = vectorMacro;
-			float y = fakeCharPhysJoint.localEulerAngles.y;
-			vectorMacro1 = transform.localEulerAngles;
-			float single1 = y;
-			vectorMacro1.y = single1;
-			transform.localEulerAngles = vectorMacro1;
+			Vector3 riderAngles = transform.localEulerAngles;
+			riderAngles.x = fakeCharPhysJoint.localEulerAngles.x;
+			transform.localEulerAngles = riderAngles;
+			riderAngles = transform.localEulerAngles;
+			riderAngles.y = fakeCharPhysJoint.localEulerAngles.y;
+			transform.localEulerAngles = riderAngles;
 		}
 		else
 		{
@@ -145,7 +137,7 @@ public class biker_logic_mecanim:MonoBehaviour
 			bikerLeanAngle = bikerLeanAngle - 8 * Time.deltaTime;
 			if (!(bikerLeanAngle >= outsideControls.Horizontal))
 			{
-				bikerLeanAngle = (float)outsideControls.Horizontal;
+				bikerLeanAngle = outsideControls.Horizontal;
 			}
 			myAnimator.SetFloat("lean", bikerLeanAngle);
 		}
@@ -154,7 +146,7 @@ public class biker_logic_mecanim:MonoBehaviour
 			bikerLeanAngle = bikerLeanAngle + 8 * Time.deltaTime;
 			if (!(bikerLeanAngle <= outsideControls.Horizontal))
 			{
-				bikerLeanAngle = (float)outsideControls.Horizontal;
+				bikerLeanAngle = outsideControls.Horizontal;
 			}
 			myAnimator.SetFloat("lean", bikerLeanAngle);
 		}
@@ -165,7 +157,7 @@ public class biker_logic_mecanim:MonoBehaviour
 			bikerMoveAlong = bikerMoveAlong + 3 * Time.deltaTime;
 			if (!(bikerMoveAlong <= outsideControls.Vertical))
 			{
-				bikerMoveAlong = (float)outsideControls.Vertical;
+				bikerMoveAlong = outsideControls.Vertical;
 			}
 			myAnimator.SetFloat("moveAlong", bikerMoveAlong);
 		}
@@ -174,7 +166,7 @@ public class biker_logic_mecanim:MonoBehaviour
 			bikerMoveAlong = bikerMoveAlong - 3 * Time.deltaTime;
 			if (!(bikerMoveAlong >= outsideControls.Vertical))
 			{
-				bikerMoveAlong = (float)outsideControls.Vertical;
+				bikerMoveAlong = outsideControls.Vertical;
 			}
 			myAnimator.SetFloat("moveAlong", bikerMoveAlong);
 		}
@@ -185,7 +177,7 @@ public class biker_logic_mecanim:MonoBehaviour
 			bikerLeanAngle = bikerLeanAngle - 6 * Time.deltaTime;
 			if (!(bikerLeanAngle >= outsideControls.HorizontalMassShift))
 			{
-				bikerLeanAngle = (float)outsideControls.HorizontalMassShift;
+				bikerLeanAngle = outsideControls.HorizontalMassShift;
 			}
 			myAnimator.SetFloat("lean", bikerLeanAngle);
 		}
@@ -194,7 +186,7 @@ public class biker_logic_mecanim:MonoBehaviour
 			bikerLeanAngle = bikerLeanAngle + 6 * Time.deltaTime;
 			if (!(bikerLeanAngle <= outsideControls.HorizontalMassShift))
 			{
-				bikerLeanAngle = (float)outsideControls.HorizontalMassShift;
+				bikerLeanAngle = outsideControls.HorizontalMassShift;
 			}
 			myAnimator.SetFloat("lean", bikerLeanAngle);
 		}
@@ -203,7 +195,7 @@ public class biker_logic_mecanim:MonoBehaviour
 			bikerMoveAlong = bikerMoveAlong + 3 * Time.deltaTime;
 			if (!(bikerMoveAlong <= outsideControls.VerticalMassShift))
 			{
-				bikerMoveAlong = (float)outsideControls.VerticalMassShift;
+				bikerMoveAlong = outsideControls.VerticalMassShift;
 			}
 			myAnimator.SetFloat("moveAlong", bikerMoveAlong);
 		}
@@ -212,7 +204,7 @@ public class biker_logic_mecanim:MonoBehaviour
 			bikerMoveAlong = bikerMoveAlong - 3 * Time.deltaTime;
 			if (!(bikerMoveAlong >= outsideControls.VerticalMassShift))
 			{
-				bikerMoveAlong = (float)outsideControls.VerticalMassShift;
+				bikerMoveAlong = outsideControls.VerticalMassShift;
 			}
 			myAnimator.SetFloat("moveAlong", bikerMoveAlong);
 		}
@@ -220,10 +212,10 @@ public class biker_logic_mecanim:MonoBehaviour
 		// spawned in createRagDoll is found. The hidden rider mesh is then shown again.
 		if (outsideControls.restartBike)
 		{
-			go = GameObject.Find("ManRiderRagDoll(Clone)");
-			UnityEngine.Object.Destroy(go);
-			child = transform.Find("Man_111");
-			child.gameObject.SetActive(true);
+			GameObject ragDollClone = GameObject.Find("ManRiderRagDoll(Clone)");
+			UnityEngine.Object.Destroy(ragDollClone);
+			Transform riderMesh = transform.Find("Man_111");
+			riderMesh.gameObject.SetActive(true);
 			ragdollLaunched = false;
 		}
 		// Easing back to neutral runs every frame; it only acts on an axis when both of that
@@ -231,7 +223,7 @@ public class biker_logic_mecanim:MonoBehaviour
 		bikerComeback();
 		// ragdollLaunched keeps a crash that lasts many frames from spawning more than one
 		// ragdoll.
-		if (bikeStatusCrashed.crashed && !ragdollLaunched)
+		if (bikeCode.crashed && !ragdollLaunched)
 		{
 			createRagDoll();
 		}
@@ -255,8 +247,8 @@ public class biker_logic_mecanim:MonoBehaviour
 				// Layer 3 weight falls linearly from 1 at a standstill to 0 at 5 km/h. For
 				// example, 2.5 km/h gives (5 − 2.5) / 5 = 0.5. It is applied only while the bike
 				// is near upright.
-				num = (5 - Mathf.Round(bikeRideOn.gameObject.GetComponent<Rigidbody>().velocity.magnitude * 3.6f * 10) * 0.1f) / 5;
-				myAnimator.SetLayerWeight(3, num);
+				footDownWeight = (5 - Mathf.Round(bikeRideOn.gameObject.GetComponent<Rigidbody>().velocity.magnitude * 3.6f * 10) * 0.1f) / 5;
+				myAnimator.SetLayerWeight(3, footDownWeight);
 				IK_rightLegWeight = 0f;
 			}
 		}
@@ -268,9 +260,9 @@ public class biker_logic_mecanim:MonoBehaviour
 		}
 		if (Mathf.Round(bikeRideOn.gameObject.GetComponent<Rigidbody>().velocity.magnitude * 3.6f * 10) * 0.1f <= 5 && bicycle_code.isReverseOn)
 		{
-			// num is still 0 here because the foot-down block above is skipped while reversing, so
+			// footDownWeight is still 0 here because the foot-down block above is skipped while reversing, so
 			// layer 3 is switched off.
-			myAnimator.SetLayerWeight(3, num);
+			myAnimator.SetLayerWeight(3, footDownWeight);
 			myAnimator.SetLayerWeight(2, 1f);
 			IK_rightLegWeight = 0f;
 			IK_leftLegWeight = 0;
@@ -288,7 +280,7 @@ public class biker_logic_mecanim:MonoBehaviour
 		{
 			reverseSpeed = 0;
 			myAnimator.SetFloat("reverseSpeed", reverseSpeed);
-			myAnimator.SetLayerWeight(3, num);
+			myAnimator.SetLayerWeight(3, footDownWeight);
 			myAnimator.SetLayerWeight(2, 0f);
 			myAnimator.speed = 1f;
 			IK_rightLegWeight = 1f;
@@ -389,10 +381,10 @@ public class biker_logic_mecanim:MonoBehaviour
 			ragdollLaunched = true;
 			// When this is called without the bike already crashed, it marks the crash and lowers
 			// the bike's centre of mass.
-			if (!bikeStatusCrashed.crashed)
+			if (!bikeCode.crashed)
 			{
-				bikeStatusCrashed.crashed = true;
-				bikeStatusCrashed.GetComponent<Rigidbody>().centerOfMass = new Vector3(0f, -0.2f, 0f);
+				bikeCode.crashed = true;
+				bikeCode.GetComponent<Rigidbody>().centerOfMass = new Vector3(0f, -0.2f, 0f);
 			}
 		}
 	}
@@ -403,19 +395,19 @@ public class biker_logic_mecanim:MonoBehaviour
 	/// </summary>
 	public virtual void PlayA (object stunt)
 	{
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(stunt, "bannyhope"))
+		if (Equals(stunt, "bannyhope"))
 		{
 			myAnimator.SetTrigger("bunnyHop");
 		}
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(stunt, "manual"))
+		if (Equals(stunt, "manual"))
 		{
 			myAnimator.SetTrigger("manual");
 		}
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(stunt, "backflip360"))
+		if (Equals(stunt, "backflip360"))
 		{
 			myAnimator.SetTrigger("backflip360");
 		}
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(stunt, "rightflip180"))
+		if (Equals(stunt, "rightflip180"))
 		{
 			myAnimator.SetTrigger("rightflip180");
 		}
