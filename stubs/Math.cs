@@ -88,11 +88,6 @@ namespace UnityEngine
         }
     }
 
-    public struct Color
-    {
-        public float r, g, b, a;
-    }
-
     public static class Mathf
     {
         public const float Deg2Rad = (float)(Math.PI / 180);

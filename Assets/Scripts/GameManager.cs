@@ -314,13 +314,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// These CarSelect exits differ only in the stored Panel value: 0 Menu, 1 LevelSelect, 2
-    /// CarSelection, 3 Market.
+    /// These CarSelect exits differ only in the stored Panel, which the menu opens on.
     /// </summary>
     public void CarSelection()
     {
         Time.timeScale = pTimeScale;
-        PlayerPrefs.SetInt("Panel", 2);
+        PlayerPrefs.SetInt("Panel", (int) UIManager.Panel.CarSelect);
         Scripts.GetAudioManager().StopAllSFX();
 
         Loader.LoadLevel("CarSelect");
@@ -329,7 +328,7 @@ public class GameManager : MonoBehaviour
     public void Menu()
     {
         Time.timeScale = pTimeScale;
-        PlayerPrefs.SetInt("Panel", 0);
+        PlayerPrefs.SetInt("Panel", (int) UIManager.Panel.Menu);
         Scripts.GetAudioManager().StopAllSFX();
         Loader.LoadLevel("CarSelect");
 
@@ -338,7 +337,7 @@ public class GameManager : MonoBehaviour
     public void LevelSelect()
     {
         Time.timeScale = pTimeScale;
-        PlayerPrefs.SetInt("Panel", 1);
+        PlayerPrefs.SetInt("Panel", (int) UIManager.Panel.Levels);
         Scripts.GetAudioManager().StopAllSFX();
         Loader.LoadLevel("CarSelect");
 
@@ -347,7 +346,7 @@ public class GameManager : MonoBehaviour
     public void Market()
     {
         Time.timeScale = pTimeScale;
-        PlayerPrefs.SetInt("Panel", 3);
+        PlayerPrefs.SetInt("Panel", (int) UIManager.Panel.Market);
         Scripts.GetAudioManager().StopAllSFX();
         Loader.LoadLevel("CarSelect");
 

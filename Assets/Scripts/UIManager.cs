@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using Color = UnityEngine.Color;
 
 /// <summary>
 /// Drives the main menu screens and registers itself in Scripts on Awake, so other scripts reach it
@@ -210,14 +209,14 @@ public class UIManager : MonoBehaviour
     }
 
 
-    public void ChangeTarget(bool b)
+    public void ChangeTarget(bool forward)
     {
         ButtonClick();
         // Wraps both ways. With 5 cars, forward from 4 gives 0 and back from 0 gives 4. Back from
         // any index above 0 just subtracts one; the modulo changes nothing there.
-        CurrentTarget = b ? (CurrentTarget + 1) % Targets.Length : CurrentTarget > 0 ? (CurrentTarget - 1) % Targets.Length : Targets.Length - 1;
-        foreach (var trg in Targets)
-            trg.gameObject.SetActive(false);
+        CurrentTarget = forward ? (CurrentTarget + 1) % Targets.Length : CurrentTarget > 0 ? (CurrentTarget - 1) % Targets.Length : Targets.Length - 1;
+        foreach (var target in Targets)
+            target.gameObject.SetActive(false);
         Targets[CurrentTarget].gameObject.SetActive(true);
         Target();
     }
