@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The small components C1 to C7, each on an object of its own or in the race.</summary>
+/// <summary>The small components, each on an object of its own or in the race.</summary>
 public class ComponentTests : SceneTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The menu of scene "CarSelect" (M1 to M5).</summary>
+/// <summary>The menu of scene "CarSelect".</summary>
 public class MenuTests : SceneTest
 {
     [Fact]

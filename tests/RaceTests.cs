@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The race of scene "Game" (G1 to G7), in frames of a quarter second where timing counts.</summary>
+/// <summary>The race of scene "Game", in frames of a quarter second where timing counts.</summary>
 public class RaceTests : SceneTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rider's animation (R1 to R5) and the bike under it (B1), on the bike the race spawns.</summary>
+/// <summary>The rider's animation and the bike under it, on the bike the race spawns.</summary>
 public class RiderTests : SceneTest
 {
     private readonly biker_logic_mecanim rider;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>What the jobs rest on: audio (S1), player data (S2) and the text helpers (S3).</summary>
+/// <summary>What the jobs rest on: audio, player data and the text helpers.</summary>
 public class SupportTests : SceneTest
 {
     [Fact]
